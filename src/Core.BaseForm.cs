@@ -1,0 +1,4 @@
+namespace Core.BaseForm {
+    public class basePage : System.Web.UI.Page {
+    }
+}

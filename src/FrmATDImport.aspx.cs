@@ -151,7 +151,7 @@ namespace UI.OTDataImport.Web {
 
         #region  確認 btnReturnSelectData_Click()
         protected void btnReturnSelectData_Click(object sender, EventArgs e) {
-            if (string.IsNullOrWhiteSpace(this.ddltsbPlanCode.SelectedValue)) {
+            if (string.IsNullOrWhiteSpace(this.ddltsbPlanCode.SelectedValue) || this.ddltsbPlanCode.SelectedValue == "0") {
                 JavaScriptExt.Alert("請選擇計畫科目！");
                 return;
             }

@@ -76,9 +76,11 @@ public class PageTests {
         Assert.Equal("O1,O2,O3,O5", Keys(await Open(2)));
     }
 
-    [Fact]
-    public async Task ImportWithoutAPlanCodeSavesNothing() {
-        var page = await Import(4, await Open(4), "", "O1");
+    [Theory]
+    [InlineData("")]
+    [InlineData("0")]
+    public async Task ImportWithoutALeafPlanCodeSavesNothing(string planCode) {
+        var page = await Import(4, await Open(4), planCode, "O1");
         Assert.Contains("alert('請選擇計畫科目！')", page);
         Assert.Equal("0", Sql("SELECT count(*) FROM ZTempActPayeeDtl WHERE aceNo = 4"));
     }

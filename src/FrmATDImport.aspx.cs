@@ -34,7 +34,7 @@ namespace UI.OTDataImport.Web {
         #endregion
 
         #region ReLoad 取出資料集合
-        private List<ShareTable.DAO.ZTempActPayeeDtlSelectDAO.ZTempActPayeeDtlSelectView> _tmpView;
+        private List<ZTempActPayeeDtlSelectDAO.ZTempActPayeeDtlSelectView> _tmpView;
 
         protected void Page_PreRender(object sender, EventArgs e) {
             ReLoad();
@@ -50,7 +50,7 @@ namespace UI.OTDataImport.Web {
                     this.ddltsbPlanCode.Items.Clear();
                     this.ddltsbPlanCode.Enabled = true;
 
-                    List<ShareTable.DAO.codPlanCodeDAO.codPlanCodeView> h0 = new codPlanCodeDAO(dao).getList(DBConver.ToShort(Year));
+                    List<codPlanCodeDAO.codPlanCodeView> h0 = new codPlanCodeDAO(dao).getList(DBConver.ToShort(Year));
                     ddltsbPlanCode.Items.Add(new ListItem("..........................", ""));
                     foreach (var s0 in h0) {
                         ListItem item = new ListItem(s0.plnPlanName, s0.plnPlanCode);
@@ -85,7 +85,7 @@ namespace UI.OTDataImport.Web {
                     this.ddltsbOutlayCode.Enabled = true;
 
                     ddltsbOutlayCode.Items.Add(new ListItem("..........................", ""));
-                    List<ShareTable.DAO.codOutlayCodeDAO.codOutlayCodeView> h0 = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0131");
+                    List<codOutlayCodeDAO.codOutlayCodeView> h0 = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0131");
                     foreach (var s0 in h0) {
                         ListItem item = new ListItem(s0.oulOutlayName, s0.oulOutlayCode);
                         ddltsbOutlayCode.Items.Add(item);
@@ -179,7 +179,7 @@ namespace UI.OTDataImport.Web {
                         CheckBox chkSelect = (CheckBox)row.FindControlEx("chkSelect");
                         string otdCode = ((Label)row.FindControlEx("lblOTDataKey")).Text;
 
-                        if ((bool)chkSelect.Checked) {
+                        if (chkSelect.Checked) {
                             dao.InsertZTempActPayeeDtl(aceYear, aceNo, nodNo, plnPlanCode, oulOutlayCode, pekCode, otdCode);
                             nodNo++;
                         }

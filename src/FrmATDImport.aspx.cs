@@ -50,18 +50,18 @@ namespace UI.OTDataImport.Web {
                     this.ddltsbPlanCode.Items.Clear();
                     this.ddltsbPlanCode.Enabled = true;
 
-                    List<codPlanCodeDAO.codPlanCodeView> h0 = new codPlanCodeDAO(dao).getList(DBConver.ToShort(Year));
+                    List<codPlanCodeDAO.codPlanCodeView> plans = new codPlanCodeDAO(dao).getList(DBConver.ToShort(Year));
                     ddltsbPlanCode.Items.Add(new ListItem("..........................", ""));
-                    foreach (var s0 in h0) {
-                        ListItem item = new ListItem(s0.plnPlanName, s0.plnPlanCode);
-                        if (s0.plnLevelEnd != 99)
+                    foreach (var plan in plans) {
+                        ListItem item = new ListItem(plan.plnPlanName, plan.plnPlanCode);
+                        if (plan.plnLevelEnd != 99)
                             item.Value = "0";
 
-                        if (s0.plnLevel == 1) item.Text = "　" + item.Text;
-                        else if (s0.plnLevel == 2) item.Text = "　　" + item.Text;
-                        else if (s0.plnLevel == 3) item.Text = "　　　" + item.Text;
-                        else if (s0.plnLevel == 4) item.Text = "　　　　" + item.Text;
-                        else if (s0.plnLevel == 5) item.Text = "　　　　　" + item.Text;
+                        if (plan.plnLevel == 1) item.Text = "　" + item.Text;
+                        else if (plan.plnLevel == 2) item.Text = "　　" + item.Text;
+                        else if (plan.plnLevel == 3) item.Text = "　　　" + item.Text;
+                        else if (plan.plnLevel == 4) item.Text = "　　　　" + item.Text;
+                        else if (plan.plnLevel == 5) item.Text = "　　　　　" + item.Text;
                         ddltsbPlanCode.Items.Add(item);
                     }
                 }
@@ -71,10 +71,10 @@ namespace UI.OTDataImport.Web {
                 this.ddlActPayeeKind.Items.Clear();
                 this.ddlActPayeeKind.Enabled = true;
 
-                List<codActPayeeKind> h1 = new codActPayeeKindDAO().getList();
+                List<codActPayeeKind> kinds = new codActPayeeKindDAO().getList();
                 ddlActPayeeKind.Items.Add(new ListItem("..........................", ""));
-                foreach (var s0 in h1) {
-                    ListItem item = new ListItem("[" + s0.pekCode + "] " + s0.pekName, s0.pekCode);
+                foreach (var kind in kinds) {
+                    ListItem item = new ListItem("[" + kind.pekCode + "] " + kind.pekName, kind.pekCode);
                     this.ddlActPayeeKind.Items.Add(item);
                 }
                 #endregion
@@ -85,15 +85,15 @@ namespace UI.OTDataImport.Web {
                     this.ddltsbOutlayCode.Enabled = true;
 
                     ddltsbOutlayCode.Items.Add(new ListItem("..........................", ""));
-                    List<codOutlayCodeDAO.codOutlayCodeView> h0 = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0131");
-                    foreach (var s0 in h0) {
-                        ListItem item = new ListItem(s0.oulOutlayName, s0.oulOutlayCode);
+                    List<codOutlayCodeDAO.codOutlayCodeView> outlays = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0131");
+                    foreach (var outlay in outlays) {
+                        ListItem item = new ListItem(outlay.oulOutlayName, outlay.oulOutlayCode);
                         ddltsbOutlayCode.Items.Add(item);
                     }
 
-                    h0 = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0249");
-                    foreach (var s0 in h0) {
-                        ListItem item = new ListItem(s0.oulOutlayName, s0.oulOutlayCode);
+                    outlays = new codOutlayCodeDAO(dao).getList2(DBConver.ToShort(Year), "0249");
+                    foreach (var outlay in outlays) {
+                        ListItem item = new ListItem(outlay.oulOutlayName, outlay.oulOutlayCode);
                         ddltsbOutlayCode.Items.Add(item);
                     }
                 }
